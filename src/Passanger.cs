@@ -1,0 +1,135 @@
+using UnityEngine;
+using UnityEngine.AI;
+using System.Collections;
+public class Passanger : MonoBehaviour
+{
+    public string PassangerDropStop;
+    public string PassangerEnterStop;
+
+    NavMeshAgent agent;
+    public Animator Anim;
+    public Transform pos;
+    public bool movePassanger;
+    public static string CurrentStationName = null;
+    GameObject Bus;
+    Transform Passposition;
+    GameObject PassangerBusStop;
+    public static int PassCounter = 0;
+    public static int DropPassCounter = 0;
+    public bool DropPassanger;
+    public bool StartWalk;
+    public bool CheckStatus;
+    // Use this for initialization
+    void Start()
+    {
+        // These counters are static and shared by every passenger, so each passenger's Start
+        // resets them to zero for all.
+        PassCounter = 0;
+        DropPassCounter = 0;
+        agent = GetComponent<NavMeshAgent>();
+        Bus = GameObject.FindGameObjectWithTag("Player");
+        Anim = transform.GetComponent<Animator>();
+        Passposition = GameObject.FindGameObjectWithTag("PassangerHolder").transform;
+        StartWalk = false;
+        DropPassanger = false;
+        // Every passenger sets the shared station to "1" and its own boarding stop to "1", so all
+        // of them start walking on the first frame.
+        CurrentStationName = "1";
+        PassangerEnterStop = "1";
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // CheckStatus blocks both the boarding and drop checks until ResetPass clears it 15 s
+        // later, so a stop is acted on only once per window.
+        if (CurrentStationName == PassangerEnterStop && CheckStatus == false)
+        {
+            CheckStatus = true;
+            StartWalkPassanger();
+            StartCoroutine(ResetPass());
+        }
+        if (CurrentStationName == PassangerDropStop && CheckStatus == false)
+        {
+            CheckStatus = true;
+            PassCounter--;
+            DropPassCounter++;
+            StartCoroutine(StandUpPassanger());
+            StartCoroutine(ResetPass());
+        }
+        if (movePassanger == true)
+        {
+            // The destination is set every frame, so the agent follows pos as it moves with the
+            // bus.
+            agent.SetDestination(pos.position);
+        }
+    }
+    void OnTriggerEnter(Collider col)
+    {
+        if (col.gameObject.tag == "PassangerHolder")
+        {
+            print("Here");
+            // PassCounter picks the next free seat child in the holder; the holder needs more
+            // children than the number of seated passengers.
+            Passposition = col.gameObject.transform.GetChild(PassCounter);
+            gameObject.GetComponent<CapsuleCollider>().enabled = false;
+            gameObject.transform.position = Passposition.transform.position;
+            gameObject.transform.rotation = Passposition.transform.rotation;
+            movePassanger = false;
+            gameObject.GetComponent<Passanger>().movePassanger = false;
+            // The NavMeshAgent is turned off before parenting so it does not pull the passenger
+            // back onto the navmesh while riding.
+            gameObject.GetComponent<NavMeshAgent>().enabled = false;
+            Anim.SetBool("SitDown", true);
+            Anim.SetBool("SitIdle", true);
+            Anim.SetBool("StartWalk", false);
+            PassCounter++;
+            gameObject.transform.SetParent( col.gameObject.transform);
+            print("hererer");
+        }
+    }
+    IEnumerator StandUpPassanger()
+    {
+        transform.SetParent(null);
+        Anim.SetBool("StandUp", true);
+        Anim.SetBool("SitDown", false);
+        yield return new WaitForSeconds(2);
+        transform.GetComponent<Passanger>().movePassanger = true;
+        transform.GetComponent<Passanger>().enabled = true;
+        transform.GetComponent<NavMeshAgent>().enabled = true;
+        // PassangerBusStop is never assigned in this class, so the drop depends on it being set
+        // elsewhere.
+        transform.GetComponent<Passanger>().pos = PassangerBusStop.transform;
+        // Gives the agent 5.5 s to walk, then snaps the passenger to the stop, so it arrives even
+        // if the path is not finished.
+        yield return new WaitForSeconds(5.5f);
+        transform.GetComponent<Passanger>().movePassanger = false;
+        transform.GetComponent<Passanger>().enabled = false;
+        transform.GetComponent<CapsuleCollider>().enabled = false;
+        transform.GetComponent<NavMeshAgent>().enabled = false;
+        transform.GetComponent<Passanger>().transform.position = PassangerBusStop.transform.position;
+        transform.GetComponent<Passanger>().transform.rotation = PassangerBusStop.transform.rotation;
+        transform.GetComponent<Animator>().SetBool("Idle", true);
+        transform.GetComponent<Animator>().SetBool("SitDown", false);
+        transform.GetComponent<Animator>().SetBool("StartWalk", false);
+        transform.GetComponent<Animator>().SetBool("SitIdle", false);
+        transform.GetComponent<Animator>().SetBool("StandUp", false);
+    }
+    public void StartWalkPassanger()
+    {
+        Anim.SetBool("StartWalk", true);
+        transform.GetComponent<Passanger>().movePassanger = true;
+        StartWalk = false;
+    }
+    public void Droppassangerfun()
+    {
+        StartCoroutine(StandUpPassanger());
+    }
+    IEnumerator ResetPass()
+    {
+        yield return new WaitForSeconds(15);
+        CheckStatus = false;
+        // Resets the shared drop count for every passenger, not just this one.
+        DropPassCounter = 0;
+    }
+}
