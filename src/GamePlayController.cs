@@ -36,10 +36,10 @@ public class GamePlayController : MonoBehaviour
     }
     void Update()
     {
-        // MissionTime is never decremented here, so the timeout branch only runs if it starts at
-        // or below zero.
         if (MissionTime > 0)
         {
+            TimeTxt.text = MissionTime.ToString("00");
+            MissionTime -= Time.deltaTime;
         }
         else if (MissionFailed == false)
         {
@@ -101,12 +101,11 @@ public class GamePlayController : MonoBehaviour
     public void OnClickNext()
     {
         MissionTime = 70;
-        // Stores the finished index, not the next one, so a restart replays the mission just
-        // completed.
-        PlayerPrefs.SetInt("SM", CurrentMission);
         Levelcomplete.SetActive(false);
         Missions[CurrentMission].SetActive(false);
         CurrentMission++;
+        // Stores the mission now played, so a restart replays it.
+        PlayerPrefs.SetInt("SM", CurrentMission);
         // No bound check here; the next button is hidden when mission 10 completes, which is what
         // keeps this in range.
         Missions[CurrentMission].SetActive(true);

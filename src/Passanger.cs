@@ -90,6 +90,7 @@ public class Passanger : MonoBehaviour
     }
     IEnumerator StandUpPassanger()
     {
+        PassangerBusStop = GameObject.Find(PassangerDropStop);
         transform.SetParent(null);
         Anim.SetBool("StandUp", true);
         Anim.SetBool("SitDown", false);
@@ -97,8 +98,6 @@ public class Passanger : MonoBehaviour
         transform.GetComponent<Passanger>().movePassanger = true;
         transform.GetComponent<Passanger>().enabled = true;
         transform.GetComponent<NavMeshAgent>().enabled = true;
-        // PassangerBusStop is never assigned in this class, so the drop depends on it being set
-        // elsewhere.
         transform.GetComponent<Passanger>().pos = PassangerBusStop.transform;
         // Gives the agent 5.5 s to walk, then snaps the passenger to the stop, so it arrives even
         // if the path is not finished.
