@@ -224,8 +224,7 @@ namespace UnityEngine
             foreach (var due in Invokes.Where(i => i.due <= Time.time).ToList())
             {
                 Invokes.Remove(due);
-                if (Method(due.owner, due.method) == null) Debug.Log($"Invoke: {due.owner.GetType().Name} has no method {due.method}");
-                else Send(due.owner, due.method);
+                if (!Send(due.owner, due.method)) Debug.Log($"Invoke: {due.owner.GetType().Name} has no method {due.method}");
             }
             foreach (var r in routines.ToList())
             {
@@ -266,12 +265,13 @@ namespace UnityEngine
             foreach (var child in o.transform.children.ToList()) if (child.gameObject.activeSelf) Notify(child.gameObject, on);
         }
 
-        internal static void Send(Component c, string method, params object[] args)
+        // Calls the method of that exact name, private ones too, where the component has it.
+        internal static bool Send(Component c, string method, params object[] args)
         {
-            if (!building) Method(c, method)?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
+            var found = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (found != null && !building) found.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
+            return found != null;
         }
-
-        static MethodInfo Method(Component c, string name) => c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         static bool Live(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;
         static List<T> All<T>() => Objects.SelectMany(o => o.components).OfType<T>().ToList();
     }
