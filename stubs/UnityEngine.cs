@@ -272,6 +272,7 @@ namespace UnityEngine
             if (found != null && !building) found.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
             return found != null;
         }
+
         static bool Live(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;
         static List<T> All<T>() => Objects.SelectMany(o => o.components).OfType<T>().ToList();
     }
