@@ -20,7 +20,7 @@ public class LevelSelection : MonoBehaviour
         VehicalSelected = VehicalSelected + 1;
         // Locks every entry from index 28 down to the stored unlock value, so Locks needs at least
         // 29 entries. With lock = 3, entries 28 through 3 are locked and 0 to 2 stay open; with no
-        // saved value (0) every level is locked.
+        // saved value (0) every entry is locked, and only the first level, which has none, is open.
         for (int unlocked = PlayerPrefs.GetInt("lock"), i = 28; i >= unlocked; i--)
         {
             Locks[i].SetActive(true);

@@ -23,8 +23,8 @@ public class Passanger : MonoBehaviour
     void Start()
     {
         // These counters are static and shared by every passenger, so each passenger's Start
-        // resets them to zero for all.
-        PassCounter = 0;
+        // sets the seat count to the passengers already seated and the drop count to zero for all.
+        PassCounter = GameObject.FindGameObjectWithTag("PassangerHolder").GetComponentsInChildren<Passanger>().Length;
         DropPassCounter = 0;
         agent = GetComponent<NavMeshAgent>();
         Bus = GameObject.FindGameObjectWithTag("Player");

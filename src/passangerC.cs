@@ -15,7 +15,7 @@ public class passangerC : MonoBehaviour
     {
         Passposition = GameObject.FindGameObjectWithTag("PassangerHolder").transform;
         Anim.SetBool("StartWalk",true);
-        PassCounter = 0;
+        PassCounter = Passposition.GetComponentsInChildren<passangerC>().Length;
     }
 
     // Update is called once per frame

@@ -98,6 +98,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new() => Attach(new T());
         T Attach<T>(T component) where T : Component { component.gameObject = this; components.Add(component); return component; }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() => activeInHierarchy ? components.OfType<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray() : new T[0];
         public static GameObject Find(string name) => Engine.Objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.Objects.FirstOrDefault(o => o.activeInHierarchy && o.tag == tag);
     }
@@ -108,6 +109,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string name => gameObject.name;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     }
 
     // World position = parent's position + local position; no rotation or scale is passed down.

@@ -238,6 +238,11 @@ public class GameTests
         Assert.Equal(Program.Named("Seat1").transform.position.z, Program.Named("P2").transform.position.z);
         Assert.Contains("anim SitDown,SitIdle", Show("P2"));
         Assert.Equal(2, Passanger.PassCounter);
+
+        // The next mission's passengers board while the last one's still ride: they take the seats after them.
+        Play("SM=2");
+        Do("wait 3", "drive 3", "wait 0.1", "click NextBtn", "drive 1", "wait 4");
+        Assert.Equal(new[] { 0f, -1, -2, -3 }, Engine.Objects.Where(o => o.activeInHierarchy && o.GetComponent<Passanger>() != null).Select(o => o.transform.position.z));
     }
 
     [Fact]
