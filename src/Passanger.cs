@@ -73,10 +73,9 @@ public class Passanger : MonoBehaviour
             // children than the number of seated passengers.
             Passposition = col.gameObject.transform.GetChild(PassCounter);
             gameObject.GetComponent<CapsuleCollider>().enabled = false;
-            gameObject.transform.position = Passposition.transform.position;
-            gameObject.transform.rotation = Passposition.transform.rotation;
+            gameObject.transform.position = Passposition.position;
+            gameObject.transform.rotation = Passposition.rotation;
             movePassanger = false;
-            gameObject.GetComponent<Passanger>().movePassanger = false;
             // The NavMeshAgent is turned off before parenting so it does not pull the passenger
             // back onto the navmesh while riding.
             gameObject.GetComponent<NavMeshAgent>().enabled = false;
@@ -95,29 +94,29 @@ public class Passanger : MonoBehaviour
         Anim.SetBool("StandUp", true);
         Anim.SetBool("SitDown", false);
         yield return new WaitForSeconds(2);
-        transform.GetComponent<Passanger>().movePassanger = true;
-        transform.GetComponent<Passanger>().enabled = true;
+        movePassanger = true;
+        enabled = true;
         transform.GetComponent<NavMeshAgent>().enabled = true;
-        transform.GetComponent<Passanger>().pos = PassangerBusStop.transform;
+        pos = PassangerBusStop.transform;
         // Gives the agent 5.5 s to walk, then snaps the passenger to the stop, so it arrives even
         // if the path is not finished.
         yield return new WaitForSeconds(5.5f);
-        transform.GetComponent<Passanger>().movePassanger = false;
-        transform.GetComponent<Passanger>().enabled = false;
+        movePassanger = false;
+        enabled = false;
         transform.GetComponent<CapsuleCollider>().enabled = false;
         transform.GetComponent<NavMeshAgent>().enabled = false;
-        transform.GetComponent<Passanger>().transform.position = PassangerBusStop.transform.position;
-        transform.GetComponent<Passanger>().transform.rotation = PassangerBusStop.transform.rotation;
-        transform.GetComponent<Animator>().SetBool("Idle", true);
-        transform.GetComponent<Animator>().SetBool("SitDown", false);
-        transform.GetComponent<Animator>().SetBool("StartWalk", false);
-        transform.GetComponent<Animator>().SetBool("SitIdle", false);
-        transform.GetComponent<Animator>().SetBool("StandUp", false);
+        transform.position = PassangerBusStop.transform.position;
+        transform.rotation = PassangerBusStop.transform.rotation;
+        Anim.SetBool("Idle", true);
+        Anim.SetBool("SitDown", false);
+        Anim.SetBool("StartWalk", false);
+        Anim.SetBool("SitIdle", false);
+        Anim.SetBool("StandUp", false);
     }
     public void StartWalkPassanger()
     {
         Anim.SetBool("StartWalk", true);
-        transform.GetComponent<Passanger>().movePassanger = true;
+        movePassanger = true;
         StartWalk = false;
     }
     public void Droppassangerfun()

@@ -38,10 +38,9 @@ public class passangerC : MonoBehaviour
             // With the collider off, this passenger cannot enter the trigger again and claim a
             // second seat.
             gameObject.GetComponent<CapsuleCollider>().enabled = false;
-            gameObject.transform.position = Passposition.transform.position;
-            gameObject.transform.rotation = Passposition.transform.rotation;
+            gameObject.transform.position = Passposition.position;
+            gameObject.transform.rotation = Passposition.rotation;
             movePassanger = false;
-            gameObject.GetComponent<passangerC>().movePassanger = false;
             gameObject.GetComponent<NavMeshAgent>().enabled = false;
             Anim.SetBool("SitDown",true);
             Anim.SetBool("SitIdle",true);
