@@ -86,9 +86,7 @@ public class GamePlayController : MonoBehaviour
             next.SetActive(false);
         }
         Earning.text = "5000";
-        int a = PlayerPrefs.GetInt("PlayerCoin");
-        a = a + 5000;
-        PlayerPrefs.SetInt("PlayerCoin", a);
+        PlayerPrefs.SetInt("PlayerCoin", PlayerPrefs.GetInt("PlayerCoin") + 5000);
         timecost.text = MissionTime.ToString("00");
         Levelcomplete.SetActive(true);
         Time.timeScale = 0.0001f;

@@ -211,8 +211,7 @@ public class LevelSelection : MonoBehaviour
     {
         // Throws a FormatException if the button string is not a whole number. Unlike
         // OnClickLevel, the value is stored as SM unchanged, without subtracting one.
-        int index=System.Convert.ToInt32(S);
-        PlayerPrefs.SetInt("SM",index);
+        PlayerPrefs.SetInt("SM",System.Convert.ToInt32(S));
 
         Next.SetActive(true);
         PlayerPrefs.SetInt("TerrianId",0);
@@ -225,8 +224,7 @@ public class LevelSelection : MonoBehaviour
     }
      public void OnClickLevel2(string S)
     {
-        int index=System.Convert.ToInt32(S);
-        PlayerPrefs.SetInt("SM",index);
+        PlayerPrefs.SetInt("SM",System.Convert.ToInt32(S));
 
             Next.SetActive(true);
             PlayerPrefs.SetInt("TerrianId",1);
@@ -239,8 +237,7 @@ public class LevelSelection : MonoBehaviour
     }
      public void OnClickLevel3(string S)
     {
-        int index=System.Convert.ToInt32(S);
-        PlayerPrefs.SetInt("SM",index);
+        PlayerPrefs.SetInt("SM",System.Convert.ToInt32(S));
 
             Next.SetActive(true);
             PlayerPrefs.SetInt("TerrianId",2);
