@@ -78,7 +78,7 @@ public class Passanger : MonoBehaviour
             movePassanger = false;
             // The NavMeshAgent is turned off before parenting so it does not pull the passenger
             // back onto the navmesh while riding.
-            gameObject.GetComponent<NavMeshAgent>().enabled = false;
+            agent.enabled = false;
             Anim.SetBool("SitDown", true);
             Anim.SetBool("SitIdle", true);
             Anim.SetBool("StartWalk", false);
@@ -96,7 +96,7 @@ public class Passanger : MonoBehaviour
         yield return new WaitForSeconds(2);
         movePassanger = true;
         enabled = true;
-        transform.GetComponent<NavMeshAgent>().enabled = true;
+        agent.enabled = true;
         pos = PassangerBusStop.transform;
         // Gives the agent 5.5 s to walk, then snaps the passenger to the stop, so it arrives even
         // if the path is not finished.
@@ -104,7 +104,7 @@ public class Passanger : MonoBehaviour
         movePassanger = false;
         enabled = false;
         transform.GetComponent<CapsuleCollider>().enabled = false;
-        transform.GetComponent<NavMeshAgent>().enabled = false;
+        agent.enabled = false;
         transform.position = PassangerBusStop.transform.position;
         transform.rotation = PassangerBusStop.transform.rotation;
         Anim.SetBool("Idle", true);
